@@ -430,7 +430,7 @@ namespace HyperShip
                             this.activeShipCount = 0; 
                             for (int n = 0; n < currentShips.Count; n++)
                             {
-                                if (currentShips[n].CurrentStatus == Ship.Status.Active || currentShips[n].CurrentStatus == Ship.Status.Dead)
+                                if (currentShips[n].CurrentStatus == Ship.Status.Alive || currentShips[n].CurrentStatus == Ship.Status.Dead)
                                 {
                                     this.activeShipCount++;
                                 }

@@ -272,8 +272,10 @@ namespace HyperShip
                 switch (currentGameState.CurrentGameState)
                 {
                     case GameState.GameStateType.LoadGame:
+                        // While the worker thread loads, only the loading screen is updated: the
+                        // ships and the rest below do not exist yet.
                         UpdateLoadGame(gameTime);
-                        break;
+                        return;
                     case GameState.GameStateType.ElnoRiaIntro:
                         UpdateElnoRiaIntro(gameTime);
                         break;

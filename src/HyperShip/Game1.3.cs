@@ -818,11 +818,11 @@ namespace HyperShip
                     // inside Music.
                     category = this.audioEngine.GetCategory("Default");
                     // Volume moves one step per press or per MENU_SCROLL_TIME of holding, limited
-                    // to Zero through Five; the held timer resets only when a step is taken.
+                    // to Off through Five; the held timer resets only when a step is taken.
                     if ((this.menuLeftHeld > MENU_SCROLL_TIME ||
                         this.AllLeftButtonPressed()) &&
                         this.currentMusic.CurrentSoundEffectVolumeLevel
-                        > Music.VolumeLevel.Zero)
+                        > Music.VolumeLevel.Off)
                     {
                         this.currentMusic.CurrentSoundEffectVolumeLevel--;
                         this.currentMusic.SetSoundEffectVolume(category);
@@ -848,7 +848,7 @@ namespace HyperShip
                     if ((this.menuLeftHeld > MENU_SCROLL_TIME ||
                         this.AllLeftButtonPressed()) &&
                         this.currentMusic.CurrentMusicVolumeLevel >
-                        Music.VolumeLevel.Zero)
+                        Music.VolumeLevel.Off)
                     {
                         this.currentMusic.CurrentMusicVolumeLevel--;
                         this.currentMusic.SetMusicVolume();

@@ -20,9 +20,6 @@ namespace HyperShip
     /// </summary>
     public partial class Game1 : Game
     {
-        float ohNoScale;
-        bool ohNoScaleUp;
-
         void UpdateRestart(GameTime gameTime)
         {
             if (AllAButtonPressed() == true)
@@ -86,48 +83,29 @@ namespace HyperShip
 
         void UpdateLoadGame(GameTime gameTime)
         {
-
-            //Start the Background thread that shows the Loading Screen
-            loadingScreenThread = new Thread(BackgroundWorkerThread);
-            // The event must exist before the thread starts, because the worker polls it from its
-            // first loop iteration; it starts unsignalled so the loading screen keeps drawing
-            // until loading ends.
-            loadingScreenThreadExit = new ManualResetEvent(false);
-            if (loadingScreenThread != null)
+            //Start the Background thread that loads the game, once; meanwhile Draw shows the
+            //Loading Screen on the game's thread, the only thread MonoGame draws on
+            if (loadingScreenThread == null)
             {
+                loadingScreenThread = new Thread(delegate()
+                {
+                    try
+                    {
+                        BackgroundWorkerThread();
+                    }
+                    catch (Exception e)
+                    {
+                        loadingException = e;
+                    }
+                });
                 loadStartTime = gameTime;
                 loadingScreenThread.Start();
             }
-
-            LoadGameAssets();
-            // Length = 0 clears the StringBuilder in place so the loading screen thread keeps
-            // reading the same object while its text is replaced.
-            percentComplete.Length = 0;
-            percentComplete.Append("Generating Static Levels");
-            // loadingLength is read by the loading screen as progress; LoadWaves overwrites it
-            // through its out parameter, and the later steps set it to 95 and then 100.
-            loadingLength = 30;
-            currentLevel.Waves.Clear();
-            currentLevel.LoadWaves(Content, percentComplete, out loadingLength);
-            // The state is switched before the loading thread is stopped, so the first frame after
-            // loading already belongs to the intro.
-            currentGameState.CurrentGameState = GameState.GameStateType.FunInfusedIntro;
-            percentComplete.Length = 0;
-            percentComplete.Append("Starting Music");
-            loadingLength = 95;
-            currentMusic.Play();
-            percentComplete.Length = 0;
-            percentComplete.Append("Loading Complete");
-            loadingLength = 100;
-
-            //exit the loading screen
-            if (loadingScreenThread != null)
-            {
-                // Signal first, then Join, so the worker leaves its loop before the main thread
-                // goes on to draw; otherwise both threads could draw and present at the same time.
-                loadingScreenThreadExit.Set();
-                loadingScreenThread.Join();
-            }
+            // A loading failure is thrown again here, on the game's thread, so Program.Run shows
+            // it as before.
+            if (loadingException != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(loadingException).Throw();
+            UpdateLoadScreen(gameTime);
         }
 
         private void BackgroundWorkerThread()
@@ -138,18 +116,26 @@ namespace HyperShip
             int[] m_LoadingScreenThreadPrefrence = { 4 };
             Thread.CurrentThread.SetProcessorAffinity(m_LoadingScreenThreadPrefrence);
 
-            long lastTime = Stopwatch.GetTimestamp();
-
-            //wait for the loading screen to exit
-            while (loadingScreenThreadExit.WaitOne(33, false) == false)
-            {
-                GameTime gameTime = GetGameTime(ref lastTime);
-                DrawLoadScreen(gameTime);
-                // Present is called by hand because this thread draws outside the normal game
-                // loop, which is blocked in UpdateLoadGame while assets load.
-                GraphicsDevice.Present();
-                UpdateLoadScreen(gameTime);
-            }
+            LoadGameAssets();
+            // Length = 0 clears the StringBuilder in place so the loading screen keeps reading the
+            // same object while its text is replaced.
+            percentComplete.Length = 0;
+            percentComplete.Append("Generating Static Levels");
+            // loadingLength is read by the loading screen as progress; LoadWaves overwrites it
+            // through its out parameter, and the later steps set it to 95 and then 100.
+            loadingLength = 30;
+            currentLevel.Waves.Clear();
+            currentLevel.LoadWaves(Content, percentComplete, out loadingLength);
+            percentComplete.Length = 0;
+            percentComplete.Append("Starting Music");
+            loadingLength = 95;
+            currentMusic.Play();
+            percentComplete.Length = 0;
+            percentComplete.Append("Loading Complete");
+            loadingLength = 100;
+            // The state is switched last, so the game's thread leaves the loading screen for the
+            // intro only once everything has loaded.
+            currentGameState.CurrentGameState = GameState.GameStateType.ElnoRiaIntro;
         }
 
         // This function repersents the virutal method that XNA calls
@@ -169,8 +155,7 @@ namespace HyperShip
             // Total times are always loadStartTime plus only this frame's elapsed time, not a
             // running sum, so they do not advance across frames; only the elapsed values are used
             // by UpdateLoadScreen.
-            return new GameTime(loadStartTime.TotalRealTime + elapsedTime,
-            elapsedTime, loadStartTime.TotalGameTime + elapsedTime, elapsedTime);
+            return new GameTime(loadStartTime.TotalGameTime + elapsedTime, elapsedTime);
         }
 
         void UpdateThread3()
@@ -274,12 +259,12 @@ namespace HyperShip
             }
         }
 
-        void UpdateFunInfusedIntro(GameTime gameTime)
+        void UpdateElnoRiaIntro(GameTime gameTime)
         {
-            funInfusedIntroTimer += Program.ElapsedTime;
+            elnoRiaIntroTimer += Program.ElapsedTime;
             introShip.EngineParticles.Update();
             // The intro ends after UPSELL_TIME seconds or at once on A or Start from any pad.
-            if ((funInfusedIntroTimer > UPSELL_TIME)
+            if ((elnoRiaIntroTimer > UPSELL_TIME)
                 || AllAButtonPressed() == true || AllStartButtonPressed() == true)
             {
                 currentGameState.CurrentGameState = GameState.GameStateType.Intro;

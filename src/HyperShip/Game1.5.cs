@@ -247,6 +247,49 @@ namespace HyperShip
         }
 
         /// <summary>
+        /// Readies fresh ships, the level, the camera and the game-over state before the join and
+        /// mode screens. A new game from the main menu (newPlayers true) has every player join
+        /// again and starts the wave picker at the first wave; a restart or try again keeps the
+        /// players of the last game joined, so Start begins the game at once.
+        /// </summary>
+        private void SetupNewGame(bool newPlayers, Camera camera)
+        {
+            // New ships start with no score, coins, waves or shots from the last game.
+            Ships previousShips = currentShips;
+            currentShips = new Ships(Content);
+
+            if (newPlayers)
+            {
+                currentLevel.CurrentWave = 0;
+            }
+            else
+            {
+                // Try again runs inside UpdateNormalGame, which goes on to check every ship that
+                // is not InActive for a connected pad and, in CoinDown, for coins left; the kept
+                // ships read their pads now and get the coins a CoinDown game starts with.
+                for (int i = 0; i < currentShips.Count; i++)
+                {
+                    if (previousShips[i].CurrentStatus != Ship.Status.InActive)
+                    {
+                        currentShips[i].CurrentStatus = Ship.Status.Alive;
+                        currentShips[i].SetGamePadStates();
+                        if (currentGameState.CurrentGameMode == GameState.GameMode.CoinDown)
+                        {
+                            currentShips[i].CurrentCoinCount = 100;
+                        }
+                    }
+                }
+            }
+
+            currentLevel.ResetLevel();
+            camera.Reset();
+
+            // The next game over waits again for its own save before offering its menu.
+            gameOverSaveComplete = false;
+            endMessageTimer = 0.0f;
+        }
+
+        /// <summary>
         /// This is called when the game should draw itself.
         /// </summary>
         /// <param name="gameTime">Provides a snapshot of timing values.</param>
@@ -265,8 +308,8 @@ namespace HyperShip
                     case GameState.GameStateType.LoadGame:
                         DrawLoadGameScreen(gameTime);
                         break;
-                    case GameState.GameStateType.FunInfusedIntro:
-                        DrawFunInfusedIntro();
+                    case GameState.GameStateType.ElnoRiaIntro:
+                        DrawElnoRiaIntro();
                         break;
                     case GameState.GameStateType.Intro:
                         DrawIntro();

@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework.Storage;
 using System;
 using System.IO;
 using System.Xml.Serialization;
+using EvlaRix;
 
 namespace HyperShip
 {

@@ -16,6 +16,7 @@ using Highscores2;
 using System.IO;
 using System.IO.IsolatedStorage;
 using Microsoft.Xna.Framework.Storage;
+using EvlaRix;
 #endregion
 
 namespace HyperShip
@@ -294,6 +295,55 @@ namespace HyperShip
                     new Rectangle(0, 0, awardments.Width, awardments.Height), Color.White);
             currentAwardments.DrawList(spriteBatch, awardmentScrollPosition);
             spriteBatch.DrawString(scoreSpriteFont, "UP / DOWN - SCROLL AWARDMENTS", new Vector2(600f, 620f), Color.Red);
+        }
+        void DrawOptions()
+        {
+            currentStars.Draw(spriteBatch);
+            spriteBatch.Draw(options,
+                    new Rectangle(0, 0, options.Width, options.Height), Color.White);
+
+            // UpdateOptions puts the highlight and coin on the chosen row; the rows are 50 pixels
+            // apart from 270, 10 pixels above the coin, and only the chosen one is white.
+            spriteBatch.Draw(menuHighlight, menuHighlightPosition, Color.White);
+            Color soundEffectColor = Color.Gray;
+            Color musicColor = Color.Gray;
+            Color rumbleColor = Color.Gray;
+            switch (currentGameState.CurrentOptionMenuOption)
+            {
+                case GameState.OptionsMenuOption.SoundEffectVolume:
+                    soundEffectColor = Color.White;
+                    break;
+                case GameState.OptionsMenuOption.MusicVolume:
+                    musicColor = Color.White;
+                    break;
+                case GameState.OptionsMenuOption.Rumble:
+                    rumbleColor = Color.White;
+                    break;
+            }
+
+            // Each volume shows its level, 0 (Off) to 5, between the left and right arrows that
+            // change it.
+            Utilities.DrawFontWithShadow(menuSpriteFont, "Sound Effects", new Vector2(216f, 270f), soundEffectColor, spriteBatch);
+            spriteBatch.Draw(arrowLeft, new Rectangle(835, 274, arrowLeft.Width, arrowLeft.Height), Color.White);
+            spriteBatch.DrawInt32(menuSpriteFont, (int)currentMusic.CurrentSoundEffectVolumeLevel, new Vector2(900f, 270f), soundEffectColor);
+            spriteBatch.Draw(arrowRight, new Rectangle(950, 274, arrowRight.Width, arrowRight.Height), Color.White);
+
+            Utilities.DrawFontWithShadow(menuSpriteFont, "Music", new Vector2(216f, 320f), musicColor, spriteBatch);
+            spriteBatch.Draw(arrowLeft, new Rectangle(835, 324, arrowLeft.Width, arrowLeft.Height), Color.White);
+            spriteBatch.DrawInt32(menuSpriteFont, (int)currentMusic.CurrentMusicVolumeLevel, new Vector2(900f, 320f), musicColor);
+            spriteBatch.Draw(arrowRight, new Rectangle(950, 324, arrowRight.Width, arrowRight.Height), Color.White);
+
+            Utilities.DrawFontWithShadow(menuSpriteFont, "Rumble", new Vector2(216f, 370f), rumbleColor, spriteBatch);
+            if (currentGameState.EnableRumble)
+            {
+                spriteBatch.Draw(toggleOn, new Rectangle(870, 374, toggleOn.Width, toggleOn.Height), Color.White);
+            }
+            else
+            {
+                spriteBatch.Draw(toggleOff, new Rectangle(870, 374, toggleOff.Width, toggleOff.Height), Color.White);
+            }
+
+            menuCoin.Draw(spriteBatch, false);
         }
 
         void DrawHighScores(GameTime gameTime)

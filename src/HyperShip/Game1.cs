@@ -238,6 +238,7 @@ namespace HyperShip
         /// </summary>
         private Thread loadingScreenThread;
         private EventWaitHandle loadingScreenThreadExit;
+        private Exception loadingException;
 
         private Thread threadThree;
         private EventWaitHandle threadThreeExit;

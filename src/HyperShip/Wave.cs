@@ -176,7 +176,7 @@ namespace HyperShip
 
             // The file is read from the Waves folder under the title location, and a missing file
             // throws here before any parsing.
-            this.levelFileStream = File.OpenText(StorageContainer.TitleLocation + "\\Waves\\" + levelName);
+            this.levelFileStream = File.OpenText(Path.Combine(StorageContainer.TitleLocation, "Waves", levelName));
 
             // The lists are cleared before the loop, so a reload replaces the wave's contents
             // instead of adding to them.
