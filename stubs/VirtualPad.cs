@@ -257,16 +257,24 @@ internal static class StartupHook
 
     static void Run()
     {
-        while (!Stubs.VirtualPad.IsSdlReady)
+        // A game that ends shuts SDL down; the next game of the process (ExceptionGame) gets a new pad.
+        while (true)
         {
-            Thread.Sleep(50);
+            while (!Stubs.VirtualPad.IsSdlReady)
+            {
+                Thread.Sleep(50);
+            }
+            Drive(Stubs.VirtualPad.Attach());
         }
-        Stubs.VirtualPad pad = Stubs.VirtualPad.Attach();
+    }
+
+    static void Drive(Stubs.VirtualPad pad)
+    {
         IntPtr keys = Stubs.VirtualPad.Sdl.GetKeyboardState(IntPtr.Zero);
         Buttons last = 0;
         Vector2 lastLeft = Vector2.Zero;
         Vector2 lastRight = Vector2.Zero;
-        while (true)
+        while (Stubs.VirtualPad.IsSdlReady)
         {
             Buttons buttons = 0;
             Map(keys, KeyUp, Buttons.DPadUp, ref buttons);
