@@ -23,6 +23,7 @@ namespace HyperShip.Tests
         static readonly TimeSpan Timeout = TimeSpan.FromSeconds(60);
 
         readonly Thread thread;
+        readonly Game before = Running();
         Exception crash;
         public readonly string DataFolder;
         public Game1 Game;
@@ -30,10 +31,17 @@ namespace HyperShip.Tests
 
         GameDriver(string dataFolder)
         {
+            // MonoGame leaves an ended game's GL context for the next game's loop to delete after its
+            // window is gone, which crashes in Mesa; ExceptionGame empties the list the same way.
+            ((System.Collections.IList)typeof(Microsoft.Xna.Framework.Graphics.GraphicsDevice)
+                .GetField("_disposeContexts", Any).GetValue(null)).Clear();
             DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("hypership-").FullName;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
             thread = new Thread(() =>
             {
+                // MonoGame takes the first thread that used it as its UI thread; each game here has its own.
+                typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetField("_mainThreadId", Any)
+                    .SetValue(null, Environment.CurrentManagedThreadId);
                 try { typeof(Program).GetMethod("Main", Any).Invoke(null, new object[] { new string[0] }); }
                 catch (Exception e) { crash = e; }
             });
@@ -118,7 +126,7 @@ namespace HyperShip.Tests
             {
                 if (crash != null) throw new Exception("The game ended with an exception", crash);
                 Game g = Running();
-                if (g is ExceptionGame)
+                if (g is ExceptionGame && g != before && Get(g, "exception") != null)
                 {
                     Exception shown = (Exception)Get(g, "exception");
                     g.Exit();
@@ -175,9 +183,8 @@ namespace HyperShip.Tests
         {
             for (int i = 0; i < count; i++)
             {
-                object before = Field("gameTimeForThreads");
-                WaitUntil(() => !ReferenceEquals(Field("gameTimeForThreads"), before)
-                    || ((GameTime)before).TotalGameTime != ((GameTime)Field("gameTimeForThreads")).TotalGameTime, "an update");
+                TimeSpan before = ((GameTime)Field("gameTimeForThreads")).TotalGameTime;
+                WaitUntil(() => ((GameTime)Field("gameTimeForThreads")).TotalGameTime != before, "an update");
             }
         }
 

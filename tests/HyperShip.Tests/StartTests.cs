@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace HyperShip.Tests
@@ -18,6 +19,18 @@ namespace HyperShip.Tests
                 d.WaitFor(GameState.GameStateType.Menu);
                 Assert.NotNull(Program.Device);
                 d.ExitThroughMenu();
+            }
+        }
+    
+        [Fact]
+        public void AnExceptionInTheGameIsShownByExceptionGame()
+        {
+            using (GameDriver d = GameDriver.StartAtMenu())
+            {
+                GameDriver.Set(d.Game, "currentMenu", null);
+                Exception shown = Assert.Throws<Exception>(() => d.WaitFor(GameState.GameStateType.Exit));
+                Assert.Equal("The game showed ExceptionGame", shown.Message);
+                Assert.IsType<NullReferenceException>(shown.InnerException);
             }
         }
     }
