@@ -214,15 +214,6 @@ namespace HyperShip
             skullParticles = new Particles(20, Content, Particle.ParticleType.Skull1);
             skullLocation = new Vector2(640, 360);
 
-            for (int i = 0; i < currentAwardments.Count(); ++i)
-            {
-                if (currentAwardments[i].CurrentAwardmentType == AwardmentType.FunSloth)
-                {
-                    Program.FunModeUnlocked = currentAwardments[i].Complete;
-                    break;
-                }
-            }
-
             if (threadThree != null)
                 threadThree.Start();
         }

@@ -450,6 +450,15 @@ namespace HyperShip
                     fileSaveErrorTimer = 2.5f;
                 }
 
+                for (int i = 0; i < currentAwardments.Count(); ++i)
+                {
+                    if (currentAwardments[i].CurrentAwardmentType == AwardmentType.FunSloth)
+                    {
+                        Program.FunModeUnlocked = currentAwardments[i].Complete;
+                        break;
+                    }
+                }
+
                 menuCoin.Position = new Vector2(456, 210);
                 menuHighlightPosition = new Vector2(450, 202);
 

@@ -50,10 +50,15 @@ namespace HyperShip.Tests
                 // A giant asteroid destroyed in front of the ship is luck; the game raises this flag then.
                 Awardments awardments = (Awardments)d.Field("currentAwardments");
                 awardments.GiantAsteroidDestroyed = true;
-                Awardment giant = null;
+                // So is flying into the Fun Sloth; the item sets this on the ship that caught it.
+                ((Ships)d.Field("currentShips"))[0].CollectedSloth = true;
+                Awardment giant = null, sloth = null;
                 foreach (Awardment a in awardments)
+                {
                     if (a.CurrentAwardmentType == AwardmentType.DestroyGiantAsteroid) giant = a;
-                d.WaitUntil(() => giant.Complete, "the awardment to unlock");
+                    if (a.CurrentAwardmentType == AwardmentType.FunSloth) sloth = a;
+                }
+                d.WaitUntil(() => giant.Complete && sloth.Complete, "the awardments to unlock");
 
                 // Pause, Quit (up from Resume), confirm: the awardments are saved.
                 Pause(d);
@@ -68,7 +73,10 @@ namespace HyperShip.Tests
             {
                 Awardments awardments = (Awardments)d.Field("currentAwardments");
                 foreach (Awardment a in awardments)
-                    Assert.Equal(a.CurrentAwardmentType == AwardmentType.DestroyGiantAsteroid, a.Complete);
+                    Assert.Equal(a.CurrentAwardmentType == AwardmentType.DestroyGiantAsteroid
+                        || a.CurrentAwardmentType == AwardmentType.FunSloth, a.Complete);
+                // The saved Fun Sloth unlocks the fun stars again.
+                Assert.True(Program.FunModeUnlocked);
 
                 d.Choose(MenuOption.Awardments, GameState.GameStateType.Awardments);
                 Assert.Equal(0, d.Field("awardmentScrollPosition"));
