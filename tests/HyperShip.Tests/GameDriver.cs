@@ -194,7 +194,8 @@ namespace HyperShip.Tests
         public void Choose(MenuOption option, GameState.GameStateType opens)
         {
             Menu menu = (Menu)Field("currentMenu");
-            HoldUntil(Buttons.DPadDown, () => menu.CurrentMenuOption == option, option.ToString());
+            if (menu.CurrentMenuOption != option)
+                HoldUntil(Buttons.DPadDown, () => menu.CurrentMenuOption == option, option.ToString());
             Tap(Buttons.A);
             WaitFor(opens);
         }
@@ -216,11 +217,12 @@ namespace HyperShip.Tests
                 p.Dispose();
             if (thread.IsAlive)
             {
-                Game g = Running();
+                // The game ends first: in play its thread waits for the shot thread, which stops at
+                // DisposeGame; then its helper threads are let go.
+                Running().Exit();
+                thread.Join(Timeout);
                 if (Game != null)
                     ((GameState)Field("currentGameState")).CurrentGameState = GameState.GameStateType.DisposeGame;
-                g.Exit();
-                thread.Join(Timeout);
             }
             Guide.SetFullVersion(false);
             SignedInGamer.SignOutAll();
