@@ -280,8 +280,8 @@ namespace HyperShip
         }
 
         /// <summary>
-        /// Eight names here, but AddHighScoreComponent registers only the first four with the
-        /// high-score storage. The Reverse variants have no table of their own there.
+        /// The high-score tables, each registered with the high-score storage by
+        /// AddHighScoreComponent in this order.
         /// </summary>
         private string[] gametypes = { "Normal", "Hardcore", "SuperSpeed", "CoinDown", "NormalReverse", "HardcoreReverse", "SuperSpeedReverse", "CoinDownReverse" };
 
@@ -391,12 +391,16 @@ namespace HyperShip
             st.LoadComplete += new EventHandler(st_LoadComplete);
             st.NewHighscoreFound += new Highscores2.HighscoreEventHandler(st_NewHighscoreFound);
             st.SaveComplete += new EventHandler(st_SaveComplete);
-            // The order of AddGameType calls matches the first four entries of gametypes, and
-            // gameTypeFilter starts at 0, so "Normal" is the default table shown.
+            // The order of AddGameType calls matches gametypes, and gameTypeFilter starts at 0, so
+            // "Normal" is the default table shown.
             st.AddGameType("Normal");
             st.AddGameType("Hardcore");
             st.AddGameType("SuperSpeed");
             st.AddGameType("CoinDown");
+            st.AddGameType("NormalReverse");
+            st.AddGameType("HardcoreReverse");
+            st.AddGameType("SuperSpeedReverse");
+            st.AddGameType("CoinDownReverse");
 
             // The returned network component is not kept; Attach is called only for its effect on
             // this Game.
