@@ -225,6 +225,8 @@ namespace HyperShip
             // the mode screen and every other mode starts at wave 0.
             currentLevel.ResetLevel();
             currentShips.SetForNewGame(currentGameState);
+            // The waves completed in the last game unlock nothing in this one's mode.
+            currentAwardments.CompleteAllWaves = false;
 
             if (currentGameState.CurrentGameMode != GameState.GameMode.Practice)
             {
