@@ -43,6 +43,15 @@ namespace HyperShip.Tests
         }
 
         /// <summary>
+        /// Pauses play with Start or Back.
+        /// </summary>
+        public static void Pause(GameDriver d, Buttons button)
+        {
+            d.Tap(button);
+            d.WaitUntil(() => State(d).Paused, "the pause menu");
+        }
+
+        /// <summary>
         /// Once the ship can be hurt, moves the wave's next block onto it until it has crashed.
         /// </summary>
         public static void Crash(GameDriver d, int player)

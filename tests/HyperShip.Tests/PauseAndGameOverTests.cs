@@ -17,12 +17,6 @@ namespace HyperShip.Tests
             return (Menu)d.Field("currentMenu");
         }
 
-        static void Pause(GameDriver d, Buttons button)
-        {
-            d.Tap(button);
-            d.WaitUntil(() => Flight.State(d).Paused, "the pause menu");
-        }
-
         /// <summary>
         /// Moves down the pause menu to the row and opens it with A.
         /// </summary>
@@ -65,7 +59,7 @@ namespace HyperShip.Tests
                 d.WaitUntil(() => awardments.NeedToSave, "an awardment to unlock");
 
                 // Start pauses, the level holds still, Resume goes on.
-                Pause(d, Buttons.Start);
+                Flight.Pause(d, Buttons.Start);
                 Camera camera = (Camera)d.Field("currentCamera");
                 float y = camera.Position.Y;
                 d.Frames(3);
@@ -74,7 +68,7 @@ namespace HyperShip.Tests
                 d.WaitUntil(() => !Flight.State(d).Paused, "the game to resume");
 
                 // Back pauses too; Options and Help open from here and B comes back to the pause.
-                Pause(d, Buttons.Back);
+                Flight.Pause(d, Buttons.Back);
                 PauseChoose(d, InGameMenuOption.Options, GameState.GameStateType.Options);
                 d.Tap(Buttons.B);
                 d.WaitFor(GameState.GameStateType.NormalGame);
@@ -104,7 +98,7 @@ namespace HyperShip.Tests
                 Assert.Null(Saved(d, "hypership", "HighLevel.sav"));
 
                 // Quit asks first too; A saves the highest wave and the awardments and goes to the menu.
-                Pause(d, Buttons.Start);
+                Flight.Pause(d, Buttons.Start);
                 PauseChoose(d, InGameMenuOption.Quit, GameState.GameStateType.QuitConfirmation);
                 d.Tap(Buttons.B);
                 d.WaitFor(GameState.GameStateType.NormalGame);

@@ -55,7 +55,7 @@ namespace HyperShip.Tests
                 Assert.True(block.Position.Y + block.Height < ship.Position.Y, "the block was destroyed ahead of the ship");
                 Assert.Equal(Ship.Status.Alive, ship.CurrentStatus);
                 AssertGained(d, block.Points, ship.Score - before, time);
-                Pause(d);
+                Flight.Pause(d, Buttons.Start);
             }
         }
 
@@ -112,7 +112,7 @@ namespace HyperShip.Tests
                     Assert.Equal(ShotType.PowerShot, shot.CurrentShotType);
                     Assert.Equal(ship.Position.X + ship.Width / 2 - 20, shot.Position.X);
                 }
-                Pause(d);
+                Flight.Pause(d, Buttons.Start);
             }
         }
 
@@ -162,7 +162,7 @@ namespace HyperShip.Tests
                     points += b.Points;
                 }
                 AssertGained(d, points, ship.Score - score, time);
-                Pause(d);
+                Flight.Pause(d, Buttons.Start);
             }
 
             using (GameDriver d = StartPlaying(GameState.GameMode.Practice, 9))
@@ -172,7 +172,7 @@ namespace HyperShip.Tests
                 Collect(d, ItemType.FunSloth, 10000);
                 Assert.True(ship.CollectedSloth);
                 Assert.True(Program.FunModeUnlocked);
-                Pause(d);
+                Flight.Pause(d, Buttons.Start);
             }
         }
 
@@ -185,10 +185,7 @@ namespace HyperShip.Tests
             if (mode == GameState.GameMode.Practice)
                 Guide.SetFullVersion(true);
             GameDriver d = GameDriver.StartAtMenu();
-            // The menu opens on New Game; GameDriver.Choose presses down even when the row is already picked.
-            Assert.Equal(MenuOption.NewGame, ((Menu)d.Field("currentMenu")).CurrentMenuOption);
-            d.Tap(Buttons.A);
-            d.WaitFor(GameState.GameStateType.GameMode);
+            d.Choose(MenuOption.NewGame, GameState.GameStateType.GameMode);
             if (mode == GameState.GameMode.Practice)
             {
                 Level level = (Level)d.Field("currentLevel");
@@ -204,16 +201,6 @@ namespace HyperShip.Tests
             d.Tap(Buttons.Start);
             d.WaitFor(GameState.GameStateType.NormalGame);
             return d;
-        }
-
-        /// <summary>
-        /// Pauses play, so that GameDriver.Dispose, which sets DisposeGame from the test's thread,
-        /// does not end the shot thread while the game's thread waits for it in an update of play.
-        /// </summary>
-        static void Pause(GameDriver d)
-        {
-            d.Tap(Buttons.Start);
-            d.WaitUntil(() => ((GameState)d.Field("currentGameState")).Paused, "the pause menu");
         }
 
         /// <summary>

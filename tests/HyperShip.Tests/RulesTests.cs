@@ -19,7 +19,7 @@ namespace HyperShip.Tests
         {
             using (GameDriver d = GameDriver.StartAtMenu())
             {
-                SavingTests.PlayNormalGame(d);
+                Flight.NewGame(d, GameState.GameMode.Normal, 1);
                 List<Particle> stars = ((Stars)d.Field("currentStars")).ListOfStars;
                 d.WaitUntil(() => Program.LevelSpeed > 100f, "the level to speed up");
                 float[] before = Array.ConvertAll(stars.ToArray(), s => s.Position.Y);

@@ -14,25 +14,6 @@ namespace HyperShip.Tests
     /// </summary>
     public class SavingTests
     {
-        /// <summary>
-        /// From the menu: New Game, Normal, pad one joins, Start; waits for play.
-        /// </summary>
-        internal static void PlayNormalGame(GameDriver d)
-        {
-            d.Choose(MenuOption.NewGame, GameState.GameStateType.GameMode);
-            d.Tap(Buttons.A);
-            d.WaitFor(GameState.GameStateType.Join);
-            d.Tap(Buttons.A);
-            d.Tap(Buttons.Start);
-            d.WaitFor(GameState.GameStateType.NormalGame);
-        }
-
-        static void Pause(GameDriver d)
-        {
-            d.Tap(Buttons.Start);
-            d.WaitUntil(() => ((GameState)d.Field("currentGameState")).Paused, "the pause menu");
-        }
-
         static float SoundEffectVolume(GameDriver d)
         {
             AudioCategory category = ((AudioEngine)d.Field("audioEngine")).GetCategory("Default");
@@ -46,7 +27,7 @@ namespace HyperShip.Tests
             using (GameDriver d = GameDriver.StartAtMenu())
             {
                 folder = d.DataFolder;
-                PlayNormalGame(d);
+                Flight.NewGame(d, GameState.GameMode.Normal, 1);
                 // A giant asteroid destroyed in front of the ship is luck; the game raises this flag then.
                 Awardments awardments = (Awardments)d.Field("currentAwardments");
                 awardments.GiantAsteroidDestroyed = true;
@@ -61,7 +42,7 @@ namespace HyperShip.Tests
                 d.WaitUntil(() => giant.Complete && sloth.Complete, "the awardments to unlock");
 
                 // Pause, Quit (up from Resume), confirm: the awardments are saved.
-                Pause(d);
+                Flight.Pause(d, Buttons.Start);
                 d.Tap(Buttons.DPadUp);
                 d.Tap(Buttons.A);
                 d.WaitFor(GameState.GameStateType.QuitConfirmation);
@@ -139,17 +120,17 @@ namespace HyperShip.Tests
                 folder = d.DataFolder;
                 // The device picked at the title screen is the one the high scores use.
                 Assert.Same(Program.Device, GameDriver.Get(d.Game.Components[0], "device"));
-                PlayNormalGame(d);
+                Flight.NewGame(d, GameState.GameMode.Normal, 1);
                 Level level = (Level)d.Field("currentLevel");
                 Ship ship = ((Ships)d.Field("currentShips"))[0];
                 // Flying through a whole wave takes a minute: the first wave is cut short.
-                Pause(d);
+                Flight.Pause(d, Buttons.Start);
                 level.Waves[0].LevelSize = 400;
                 d.Tap(Buttons.B);
                 d.WaitUntil(() => level.HighestWave == 1, "the second wave");
 
                 // The ship's last life ends while paused, as a crash would end it.
-                Pause(d);
+                Flight.Pause(d, Buttons.Start);
                 ship.Lives = 0;
                 ship.CurrentStatus = Ship.Status.Dead;
                 d.Tap(Buttons.B);
