@@ -596,10 +596,10 @@ namespace HyperShip
                                 }
                             }
                         }
-                    }
 
-                    // Dont need to save, since we saved
-                    this.NeedToSave = false;
+                        // Dont need to save, since we saved
+                        this.NeedToSave = false;
+                    }
                 }
                 catch (System.Exception)
                 {

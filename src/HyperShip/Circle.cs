@@ -33,7 +33,7 @@ namespace HyperShip
             direction = Center - v;
             distanceSquared = direction.LengthSquared();
 
-            return ((distanceSquared > 0) && (distanceSquared < Radius * Radius));
+            return (distanceSquared < Radius * Radius);
         }
     }
 }

@@ -54,18 +54,23 @@ namespace HyperShip
             if (player4GamePadState.ThumbSticks.Left.X < -0.25f &&
                 previousPlayer4GamePadState.ThumbSticks.Left.X >= -0.25f)
                 return true;
-            if (player1GamePadState.ThumbSticks.Right.X < -0.25f &&
-                previousPlayer1GamePadState.ThumbSticks.Right.X >= -0.25f)
-                return true;
-            if (player2GamePadState.ThumbSticks.Right.X < -0.25f &&
-                previousPlayer2GamePadState.ThumbSticks.Right.X >= -0.25f)
-                return true;
-            if (player3GamePadState.ThumbSticks.Right.X < -0.25f &&
-                previousPlayer3GamePadState.ThumbSticks.Right.X >= -0.25f)
-                return true;
-            if (player4GamePadState.ThumbSticks.Right.X < -0.25f &&
-                previousPlayer4GamePadState.ThumbSticks.Right.X >= -0.25f)
-                return true;
+            // While the high score menu is showing, the right stick cannot produce a fresh left
+            // press; only the D-pad and the left stick do.
+            if (!isHighScoresMenu)
+            {
+                if (player1GamePadState.ThumbSticks.Right.X < -0.25f &&
+                    previousPlayer1GamePadState.ThumbSticks.Right.X >= -0.25f)
+                    return true;
+                if (player2GamePadState.ThumbSticks.Right.X < -0.25f &&
+                    previousPlayer2GamePadState.ThumbSticks.Right.X >= -0.25f)
+                    return true;
+                if (player3GamePadState.ThumbSticks.Right.X < -0.25f &&
+                    previousPlayer3GamePadState.ThumbSticks.Right.X >= -0.25f)
+                    return true;
+                if (player4GamePadState.ThumbSticks.Right.X < -0.25f &&
+                    previousPlayer4GamePadState.ThumbSticks.Right.X >= -0.25f)
+                    return true;
+            }
                 
             return false;
         }
@@ -172,8 +177,8 @@ namespace HyperShip
         }
 
         /// <summary>
-        /// Held right on any pad: D-pad right, or either stick's X above 0.25, on both this frame
-        /// and the last.
+        /// Held right on any pad: D-pad right, or either stick's X above 0.25 (the right stick not
+        /// on the high score menu), on both this frame and the last.
         /// </summary>
         private bool AllRightButtonHeld()
         {
@@ -201,18 +206,23 @@ namespace HyperShip
             if (player4GamePadState.ThumbSticks.Left.X > 0.25f &&
                 previousPlayer4GamePadState.ThumbSticks.Left.X > 0.25f)
                 return true;
-            if (player1GamePadState.ThumbSticks.Right.X > 0.25f &&
-                previousPlayer1GamePadState.ThumbSticks.Right.X > 0.25f)
-                return true;
-            if (player2GamePadState.ThumbSticks.Right.X > 0.25f &&
-                previousPlayer2GamePadState.ThumbSticks.Right.X > 0.25f)
-                return true;
-            if (player3GamePadState.ThumbSticks.Right.X > 0.25f &&
-                previousPlayer3GamePadState.ThumbSticks.Right.X > 0.25f)
-                return true;
-            if (player4GamePadState.ThumbSticks.Right.X > 0.25f &&
-                previousPlayer4GamePadState.ThumbSticks.Right.X > 0.25f)
-                return true;
+            // While the high score menu is showing, a held right stick does not count as held
+            // right; only the D-pad and the left stick repeat there.
+            if (!isHighScoresMenu)
+            {
+                if (player1GamePadState.ThumbSticks.Right.X > 0.25f &&
+                    previousPlayer1GamePadState.ThumbSticks.Right.X > 0.25f)
+                    return true;
+                if (player2GamePadState.ThumbSticks.Right.X > 0.25f &&
+                    previousPlayer2GamePadState.ThumbSticks.Right.X > 0.25f)
+                    return true;
+                if (player3GamePadState.ThumbSticks.Right.X > 0.25f &&
+                    previousPlayer3GamePadState.ThumbSticks.Right.X > 0.25f)
+                    return true;
+                if (player4GamePadState.ThumbSticks.Right.X > 0.25f &&
+                    previousPlayer4GamePadState.ThumbSticks.Right.X > 0.25f)
+                    return true;
+            }
             return false;
         }
 

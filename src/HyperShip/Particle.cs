@@ -264,7 +264,7 @@ namespace HyperShip
                     break;
             }
 
-            if(SpreadXDistance > 0)
+            if(SpreadXDistance <= 0)
             { 
                 SpreadXDistance1 = 0;
                 SpreadXDistance2 = 0;
@@ -275,7 +275,7 @@ namespace HyperShip
                 SpreadXDistance2 = (SpreadXDistance / 2);
             }
 
-            if(SpreadYDistance > 0)
+            if(SpreadYDistance <= 0)
             {
                 SpreadYDistance1 = 0;
                 SpreadYDistance2 = 0;

@@ -378,6 +378,7 @@ namespace HyperShip
                     // currentLocation.Y plus tractorBeamHeight.
                     startLocation = new Vector2(currentLocation.X + 55 + randomOffset, currentLocation.Y + tractorBeamHeight + 65);
                     ListOfParticles[particleCounter].Active = true;
+                    ListOfParticles[particleCounter].ParticleTimer = ListOfParticles[particleCounter].ParticleTimerStartValue;
                     // Vertical speed ranges from -300 to -151 and horizontal speed is zero, so the
                     // particle moves only along Y. Its direction along Y still depends on its
                     // random Direction.Y.

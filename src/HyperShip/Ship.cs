@@ -966,9 +966,8 @@ namespace HyperShip
 
         /// <summary>
         /// B fires only on a new press. The left trigger fires while held above 0.25 in two frames
-        /// in a row, and DestroyBombTime limits it to once per second. The cooldown is only set if
-        /// at least one block was destroyed. Only blocks below a line 1160 px above the camera are
-        /// hit.
+        /// in a row, and DestroyBombTime, set when a bomb goes off, limits it to once per second.
+        /// Only blocks below a line 1160 px above the camera are hit.
         /// </summary>
         private void FireDestroyAllBomb(Blocks currentBlocks, SoundBank soundBank, Camera currentCamera)
         {
@@ -981,6 +980,7 @@ namespace HyperShip
                 else
                 {
                     DestroyAllBombs -= 1;
+                    DestroyBombTime = 1;
                     soundBank.PlayCue("DestroyAllExplossion");
 
                     for (int i = 0; i < currentBlocks.ListOfBlocks.Count(); i++)
@@ -989,7 +989,6 @@ namespace HyperShip
                         {
                             currentBlocks.ListOfBlocks[i].Destroyed(soundBank, false);
                             Score += currentBlocks.ListOfBlocks[i].Points;
-                            DestroyBombTime = 1;
                         }
                     }
                 }

@@ -276,6 +276,14 @@ namespace HyperShip.Tests
                 d.Tap(Buttons.DPadRight);
                 d.WaitUntil(() => Rows(d) == "1 Ann 777", "the Normal Reverse table");
 
+                // Here a held right stick moves one table either way; only the D-pad and the left
+                // stick repeat.
+                d.Pads[0].SetRightStick(new Vector2(1, 0));
+                d.WaitUntil(() => (int)d.Field("gameTypeFilter") == 5, "the right stick to move right");
+                d.Frames(60);
+                d.Pads[0].SetRightStick(Vector2.Zero);
+                Assert.Equal(5, d.Field("gameTypeFilter"));
+
                 d.Tap(Buttons.B);
                 Assert.Equal(GameState.GameStateType.Menu, d.State);
             }

@@ -126,6 +126,15 @@ namespace HyperShip.Tests
                 Camera camera = (Camera)d.Field("currentCamera");
                 Blocks blocks = CurrentWave(d).CurrentBlocks;
 
+                // The left trigger held spends one bomb a second, also with no block in reach.
+                ship.DestroyAllBombs = 2;
+                d.Pads[0].SetTriggers(1f, 0f);
+                d.WaitUntil(() => ship.DestroyAllBombs < 2, "the trigger to fire a bomb");
+                d.Frames(10);
+                d.Pads[0].SetTriggers(0f, 0f);
+                Assert.Equal(1, ship.DestroyAllBombs);
+                ship.DestroyAllBombs = 0;
+
                 Collect(d, ItemType.GreenCoin, 2000);
                 Assert.Equal(1, ship.GreenCoinCount);
                 Assert.Equal(1, ship.CurrentCoinCount);

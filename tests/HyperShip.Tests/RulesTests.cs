@@ -10,7 +10,7 @@ using Xunit;
 namespace HyperShip.Tests
 {
     /// <summary>
-    /// The rules the stars, the volume steps and the wave files carry.
+    /// The rules the stars, the volume steps, the wave files, collisions and explosions carry.
     /// </summary>
     public class RulesTests
     {
@@ -75,6 +75,30 @@ namespace HyperShip.Tests
                 d.Tap(Buttons.DPadRight);
                 Assert.Equal(Music.VolumeLevel.Five, music.CurrentMusicVolumeLevel);
                 Assert.Equal(1f, MediaPlayer.Volume);
+            }
+        }
+
+        [Fact]
+        public void AnAsteroidHitsWhatCoversItsCentreAndItsDebrisScatters()
+        {
+            using (GameDriver d = GameDriver.StartAtMenu())
+            {
+                Block asteroid = ((Level)d.Field("currentLevel")).Waves[1].CurrentBlocks.ListOfBlocks.Find(b => b.UseCircle);
+                Circle circle = asteroid.CollissionCircle;
+                Point centre = new Point((int)circle.Center.X, (int)circle.Center.Y);
+
+                // A ship over the asteroid's centre is hit; one past its round edge, in the corner
+                // of its square, is not.
+                Assert.True(circle.Intersects(new Rectangle(centre.X - 32, centre.Y - 32, 64, 64)));
+                Assert.False(circle.Intersects(new Rectangle((int)asteroid.Position.X - 60, (int)asteroid.Position.Y - 60, 64, 64)));
+
+                // The debris starts spread around the hit, each particle within its kind's spread.
+                asteroid.CurrentParticles.StartExplosion(new Vector2(640, 360));
+                List<Particle> debris = asteroid.CurrentParticles.ListOfParticles;
+                Assert.Contains(debris, p => p.Position.X != 640);
+                Assert.Contains(debris, p => p.Position.Y != 360);
+                Assert.All(debris, p => Assert.InRange(p.Position.X, 640 - p.SpreadXDistance / 2, 640 + p.SpreadXDistance / 2));
+                Assert.All(debris, p => Assert.InRange(p.Position.Y, 360 - p.SpreadYDistance / 2, 360 + p.SpreadYDistance / 2));
             }
         }
 
