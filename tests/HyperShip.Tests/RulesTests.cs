@@ -28,8 +28,7 @@ namespace HyperShip.Tests
 
                 // Paused, the speed holds still: every star has it, and each moved down meanwhile
                 // unless it left the bottom and came back in at the top.
-                d.Tap(Buttons.Start);
-                d.WaitUntil(() => ((GameState)d.Field("currentGameState")).Paused, "the pause menu");
+                Flight.Pause(d, Buttons.Start);
                 int moved = 0;
                 for (int i = 0; i < stars.Count; i++)
                 {
@@ -83,7 +82,7 @@ namespace HyperShip.Tests
         {
             using (GameDriver d = GameDriver.StartAtMenu())
             {
-                Block asteroid = ((Level)d.Field("currentLevel")).Waves[1].CurrentBlocks.ListOfBlocks.Find(b => b.UseCircle);
+                Block asteroid = Flight.Level(d).Waves[1].CurrentBlocks.ListOfBlocks.Find(b => b.UseCircle);
                 Circle circle = asteroid.CollissionCircle;
                 Point centre = new Point((int)circle.Center.X, (int)circle.Center.Y);
 
