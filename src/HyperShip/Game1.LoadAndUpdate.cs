@@ -208,7 +208,7 @@ namespace HyperShip
             percentComplete.Append("Starting fun engine");
             loadingLength = 25;
 
-            updateAudioTimer = 2.0f;
+            updateAudioTimer = AUDIO_TIME;
 
             //create skull particles
             skullParticles = new Particles(20, Content, Particle.ParticleType.Skull1);
@@ -367,7 +367,7 @@ namespace HyperShip
                     updateAudioTimer -= Program.ElapsedTime;
                 else
                 {
-                    updateAudioTimer = 2.0f;
+                    updateAudioTimer = AUDIO_TIME;
                     audioEngine.Update();
                 }
 
@@ -686,7 +686,7 @@ namespace HyperShip
                             currentShips[i].SpeedScoreMultiplier += 1;
                     }
 
-                    endMessageTimer = 7.0f;
+                    endMessageTimer = END_MESSAGE_TIME;
 
                 }
                 else if (currentLevel.CurrentWave == 11)

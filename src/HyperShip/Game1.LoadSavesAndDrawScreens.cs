@@ -156,7 +156,7 @@ namespace HyperShip
             {
                 logoColor = new Color(255f, 255f, 255f, elnoRiaIntroTimer / FILE_SAVE_INITIAL_TIME);
             }
-            else if (elnoRiaIntroTimer <= 7f)
+            else if (elnoRiaIntroTimer <= ELNORIA_INTRO_TIME)
             {
                 // Mirrors the fade-in: assuming the constant is 3.5, at 5.25 seconds this gives 1
                 // - (1.5 - 1) = 0.5, and at 7 seconds it reaches 0.
@@ -171,7 +171,7 @@ namespace HyperShip
             currentStars.Draw(spriteBatch);
             // The logo is skipped after 7 seconds, so the White colour set in the last branch is
             // never actually drawn.
-            if (elnoRiaIntroTimer < 7f)
+            if (elnoRiaIntroTimer < ELNORIA_INTRO_TIME)
             {
                 spriteBatch.Draw(elnoRiaBackground,
                 new Rectangle(0, 0, elnoRiaBackground.Width, elnoRiaBackground.Height), logoColor);

@@ -68,7 +68,7 @@ namespace HyperShip
                 if (currentAwardments.SaveAwardments(Program.Device) == false)
                 {
                     fileSaveMessage = "Unable to save awardments to storage device.";
-                    fileSaveErrorTimer = 2.5f;
+                    fileSaveErrorTimer = FILE_SAVE_INITIAL_TIME;
                 }
 
                 Highscores2.Storage s = (Highscores2.Storage)Components[0];
@@ -447,7 +447,7 @@ namespace HyperShip
                 if (currentAwardments.LoadAwardments(Program.Device) == false)
                 {
                     fileSaveMessage = "Unable to load awardments from storage device.";
-                    fileSaveErrorTimer = 2.5f;
+                    fileSaveErrorTimer = FILE_SAVE_INITIAL_TIME;
                 }
 
                 for (int i = 0; i < currentAwardments.Count(); ++i)
@@ -580,7 +580,7 @@ namespace HyperShip
             catch (Exception)
             {
                 fileSaveMessage = "Unable to load data from storage device.";
-                fileSaveErrorTimer = 2.5f;
+                fileSaveErrorTimer = FILE_SAVE_INITIAL_TIME;
             }
         }
 
@@ -813,7 +813,7 @@ namespace HyperShip
                             //Player either isn't a gold user or isn't sign into Xbox LIVE
                             //Pop up that player must be LIVE and Gold to use the Marketplace
                             soundBank.PlayCue("Buzzer");
-                            LiveRequiredTimer = 3f;
+                            LiveRequiredTimer = ERROR_DISPLAY_TIME;
                         }
                         break;
                     }
@@ -822,7 +822,7 @@ namespace HyperShip
                 {
                     //warning - player profile doesn't exist!               
                     soundBank.PlayCue("Buzzer");
-                    LiveRequiredTimer = 3f;
+                    LiveRequiredTimer = ERROR_DISPLAY_TIME;
                 }
             }
 
@@ -974,14 +974,14 @@ namespace HyperShip
                     {
                         soundBank.PlayCue("Buzzer");
                         fileSaveMessage = "Must Join to Start Game";
-                        fileSaveErrorTimer = 2.5f;
+                        fileSaveErrorTimer = FILE_SAVE_INITIAL_TIME;
                     }
                 }
                 else
                 {
                     soundBank.PlayCue("Buzzer");
                     fileSaveMessage = "Must Join to Start Game";
-                    fileSaveErrorTimer = 2.5f;
+                    fileSaveErrorTimer = FILE_SAVE_INITIAL_TIME;
                 }
             }
         }

@@ -414,7 +414,7 @@ namespace HyperShip
                 this.menuDownHeld = 0;
                 // Holding a direction moves a page of 5 each time the hold passes
                 // MENU_SCROLL_TIME.
-                this.awardmentScrollPosition += 5;
+                this.awardmentScrollPosition += AWARDMENT_SCROLL_AMOUNT;
                 // Clamps so a full page of 5 awardments stays visible; with 12 awardments the last
                 // start position is 7. The "Ting" cue plays only when the scroll moved without
                 // hitting the limit.
@@ -431,7 +431,7 @@ namespace HyperShip
             if (this.menuUpHeld > MENU_SCROLL_TIME)
             {
                 this.menuUpHeld = 0;
-                this.awardmentScrollPosition -= 5;
+                this.awardmentScrollPosition -= AWARDMENT_SCROLL_AMOUNT;
                 if (this.awardmentScrollPosition < 0) { this.awardmentScrollPosition = 0; }
                 else
                 {
@@ -456,7 +456,7 @@ namespace HyperShip
             if (this.AllUpPressed())
             {
                 soundBank.PlayCue("Ting");
-                this.awardmentScrollPosition -= 5;
+                this.awardmentScrollPosition -= AWARDMENT_SCROLL_AMOUNT;
                 if (this.awardmentScrollPosition < 0)
                 {
                     this.awardmentScrollPosition = 0;
@@ -466,7 +466,7 @@ namespace HyperShip
             if (this.AllDownPressed())
             {
                 soundBank.PlayCue("Ting");
-                this.awardmentScrollPosition += 5;
+                this.awardmentScrollPosition += AWARDMENT_SCROLL_AMOUNT;
                 if (this.awardmentScrollPosition > this.currentAwardments.Count() - 5)
                 {
                     this.awardmentScrollPosition = this.currentAwardments.Count() - 5;
