@@ -199,7 +199,7 @@ namespace HyperShip
             // last page at the list end, e.g. scroll 18 draws items 18 and 19 only.
             for (int i = awardmentScrollPosition; i < (awardmentScrollPosition + 5) && i < Items.Count(); i++)
             {
-                Items[i].Position = new Vector2((float)(xAxis - 40), (float)yAxis);
+                Items[i].Position = new Vector2(xAxis - 40, yAxis);
                 // Rows are numbered from 1, so the first row shows "1 - ".
                 this.Items[i].Draw(spriteBatch, i + 1);
                 yAxis += AWARDMENT_VERTICLE_DRAW_OFFSET;

@@ -238,7 +238,7 @@ namespace HyperShip
             {
                 if (this.AllUpHeld())
                 {
-                    menuUpHeld += (float)Program.ElapsedTime;
+                    menuUpHeld += Program.ElapsedTime;
                 }
                 else
                 {
@@ -247,7 +247,7 @@ namespace HyperShip
 
                 if (this.AllDownHeld())
                 {
-                    menuDownHeld += (float)Program.ElapsedTime;
+                    menuDownHeld += Program.ElapsedTime;
                 }
                 else
                 {
@@ -393,7 +393,7 @@ namespace HyperShip
         {
             if (this.AllUpHeld())
             {
-                menuUpHeld += (float)Program.ElapsedTime;
+                menuUpHeld += Program.ElapsedTime;
             }
             else
             {
@@ -402,7 +402,7 @@ namespace HyperShip
 
             if (this.AllDownHeld())
             {
-                menuDownHeld += (float)Program.ElapsedTime;
+                menuDownHeld += Program.ElapsedTime;
             }
             else
             {
@@ -509,7 +509,7 @@ namespace HyperShip
             this.isHighScoresMenu = true;
             if (this.AllLeftButtonHeld())
             {
-                this.menuLeftHeld += (float)Program.ElapsedTime;
+                this.menuLeftHeld += Program.ElapsedTime;
             }
             else
             {
@@ -518,7 +518,7 @@ namespace HyperShip
 
             if (this.AllRightButtonHeld())
             {
-                this.menuRightHeld += (float)Program.ElapsedTime;
+                this.menuRightHeld += Program.ElapsedTime;
             }
             else
             {
@@ -550,7 +550,7 @@ namespace HyperShip
 
             if (this.AllUpHeld())
             {
-                menuUpHeld += (float)Program.ElapsedTime;
+                menuUpHeld += Program.ElapsedTime;
             }
             else
             {
@@ -559,7 +559,7 @@ namespace HyperShip
 
             if (this.AllDownHeld())
             {
-                menuDownHeld += (float)Program.ElapsedTime;
+                menuDownHeld += Program.ElapsedTime;
             }
             else
             {
@@ -696,7 +696,7 @@ namespace HyperShip
             //scroll left and right for some options
             if (this.AllLeftButtonHeld())
             {
-                this.menuLeftHeld += (float)Program.ElapsedTime;
+                this.menuLeftHeld += Program.ElapsedTime;
             }
             else
             {
@@ -705,7 +705,7 @@ namespace HyperShip
 
             if (this.AllRightButtonHeld())
             {
-                this.menuRightHeld += (float)Program.ElapsedTime;
+                this.menuRightHeld += Program.ElapsedTime;
             }
             else
             {
@@ -715,7 +715,7 @@ namespace HyperShip
             //scroll up and down
             if (this.AllUpHeld())
             {
-                this.menuUpHeld += (float)Program.ElapsedTime;
+                this.menuUpHeld += Program.ElapsedTime;
             }
             else
             {
@@ -724,7 +724,7 @@ namespace HyperShip
 
             if (this.AllDownHeld())
             {
-                this.menuDownHeld += (float)Program.ElapsedTime;
+                this.menuDownHeld += Program.ElapsedTime;
             }
             else
             {

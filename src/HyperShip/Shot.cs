@@ -315,13 +315,13 @@ namespace HyperShip
                 if (TimerLow)
                 {
                     spriteBatch.Draw(textures[currentTexture],
-                        new Rectangle((int)Convert.ToInt32(Position.X), (int)Convert.ToInt32(Position.Y),
+                        new Rectangle(Convert.ToInt32(Position.X), Convert.ToInt32(Position.Y),
                                        this.Width, this.Height), timerLowShotColor);
                 }
                 else
                 {
                     spriteBatch.Draw(textures[currentTexture],
-                        new Rectangle((int)Convert.ToInt32(Position.X), (int)Convert.ToInt32(Position.Y),
+                        new Rectangle(Convert.ToInt32(Position.X), Convert.ToInt32(Position.Y),
                                        this.Width, this.Height), shotColor);
                 }
             }
