@@ -98,7 +98,7 @@ namespace HyperShip.Tests
     }
 
     /// <summary>
-    /// Job 4, second half: lives, revival, speed, waves, the trial's end, Coin Down, awardments.
+    /// Lives, revival, speed, waves, the trial's end, Coin Down, awardments.
     /// </summary>
     public class LivesTests
     {

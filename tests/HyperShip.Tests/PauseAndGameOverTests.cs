@@ -8,7 +8,7 @@ using Xunit;
 namespace HyperShip.Tests
 {
     /// <summary>
-    /// Job 5, the pause menu, and job 6, the game over.
+    /// The pause menu and the game over.
     /// </summary>
     public class PauseAndGameOverTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace HyperShip.Tests
 {
     /// <summary>
-    /// The jobs that keep things on the storage device (awardments, options, highest wave, gamer
+    /// What is kept on the storage device (awardments, options, highest wave, gamer
     /// lists, high scores) and score sharing; each is played with the pads from the title screen.
     /// </summary>
     public class SavingTests
