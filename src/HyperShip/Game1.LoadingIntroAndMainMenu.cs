@@ -98,7 +98,6 @@ namespace HyperShip
                         loadingException = e;
                     }
                 });
-                loadStartTime = gameTime;
                 loadingScreenThread.Start();
             }
             // A loading failure is thrown again here, on the game's thread, so Program.Run shows
@@ -136,26 +135,6 @@ namespace HyperShip
             // The state is switched last, so the game's thread leaves the loading screen for the
             // intro only once everything has loaded.
             currentGameState.CurrentGameState = GameState.GameStateType.ElnoRiaIntro;
-        }
-
-        // This function repersents the virutal method that XNA calls
-        // 30 times a second.
-        private GameTime GetGameTime(ref long lastTime)
-        {
-            currentTime = Stopwatch.GetTimestamp();
-            elapsedTicks = currentTime - lastTime;
-            lastTime = currentTime;
-
-            // Converts raw Stopwatch ticks to TimeSpan ticks (100 ns each). Example: at a
-            // frequency of 50,000,000 counts per second, 1,650,000 elapsed counts become 1,650,000
-            // * 10,000,000 / 50,000,000 = 330,000 ticks, or 33 ms. The multiply is done before the
-            // divide so short frames keep their precision.
-            elapsedTime = TimeSpan.FromTicks(elapsedTicks * TimeSpan.TicksPerSecond / Stopwatch.Frequency);
-
-            // Total times are always loadStartTime plus only this frame's elapsed time, not a
-            // running sum, so they do not advance across frames; only the elapsed values are used
-            // by UpdateLoadScreen.
-            return new GameTime(loadStartTime.TotalGameTime + elapsedTime, elapsedTime);
         }
 
         void UpdateThread3()
@@ -231,11 +210,6 @@ namespace HyperShip
                     Thread.Sleep(5000);
                 }
             }
-        }
-
-        private void DrawLoadScreen(GameTime gameTime)
-        {
-            Draw(gameTime);
         }
 
         private void UpdateLoadScreen(GameTime gameTime)

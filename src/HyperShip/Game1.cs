@@ -132,7 +132,6 @@ namespace HyperShip
         private Editor currentEditor;
         private Music currentMusic;
 
-        private GameTime loadStartTime;
         private float loadScreenTimer;
         private float LiveRequiredTimer;
         private float upsellTimer;
@@ -289,10 +288,6 @@ namespace HyperShip
         private Vector2 shotPositionOffset;
 
         private string highScoreName;
-
-        private long currentTime;
-        private long elapsedTicks;
-        private TimeSpan elapsedTime;
 
         public Game1()
         {
